@@ -27,6 +27,22 @@ namespace WorkCard.Tests
             }
         }
 
+        [Fact]
+        public void SingleInstanceMessageRestoresMinimisedWindow()
+        {
+            using (Form form = new Form())
+            {
+                form.WindowState = FormWindowState.Minimized;
+                Message other = Message.Create(IntPtr.Zero, 0xFF01, IntPtr.Zero, IntPtr.Zero);
+                Assert.False(form.PreFilterMessage(ref other));
+                Assert.Equal(FormWindowState.Minimized, form.WindowState);
+
+                Message restore = Message.Create(IntPtr.Zero, 0xABCD, IntPtr.Zero, IntPtr.Zero);
+                Assert.True(form.PreFilterMessage(ref restore));
+                Assert.Equal(FormWindowState.Normal, form.WindowState);
+            }
+        }
+
         const string ServerIni = "[VERSION]\r\nAppVerCode=1\r\nUpdates=fix\r\nUpgradeVerCode=3\r\nUpgradeVerName=1.0.3\r\n";
         static readonly byte[] ServerUpgradeExe = { 0x4D, 0x5A, 1, 2, 3 };
 

@@ -74,7 +74,7 @@ namespace WorkCard
                     threadId = Process.GetProcessById(processs[0].Id).Threads[0].Id;
                 }
 
-                PostThreadMessage(threadId, 0xFF01, IntPtr.Zero, IntPtr.Zero);
+                PostThreadMessage(threadId, 0xABCD, IntPtr.Zero, IntPtr.Zero);
             }
 
             return;

@@ -23,7 +23,8 @@ namespace WorkCard.Tests
             using (Form form = new Form())
             {
                 Assert.Equal("升级工具  V1.0.1", form.Text);
-                Assert.Equal(16, form.Icon.Width);
+                // The blank placeholder, not the default icon.
+                Assert.Equal(0, form.Icon.ToBitmap().GetPixel(8, 8).A);
             }
         }
 

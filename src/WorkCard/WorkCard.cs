@@ -226,7 +226,7 @@ namespace WorkCard
             byte[] recvBuf = new byte[256+20];
             tx.data = new byte[PACKET_DATA_LEN];
             
-            while (mAppInfo.offset < mAppInfo.fileSize)
+            while (mAppInfo.offset < mAppInfo.fileSize && mAppInfo.failCount < 50)
             {
             
                 mAppInfo.fs.Seek(mAppInfo.offset, SeekOrigin.Begin);
@@ -243,10 +243,14 @@ namespace WorkCard
                     int recvLen = mUart.GetRecvData(ref recvBuf);
                     mUart.CleanRecv();
                     rx = (RX_INFO_ST)mCommon.COM_BytesToStruct(recvBuf, 0, recvLen, typeof(RX_INFO_ST));
-                    if (rx.chk == mCommon.COM_CheckSum(recvBuf, 1, recvLen))
+                    if (rx.chk == mCommon.COM_CheckSum(recvBuf, 1, recvLen) && rx.curSize > 0)
                     {
                         mAppInfo.offset += rx.curSize;
                         UpdateProcessInfo((int)mAppInfo.fileSize, (int)mAppInfo.offset, false);
+                    }
+                    else
+                    {
+                        mAppInfo.failCount++;
                     }
                 }
                 else
@@ -322,11 +326,13 @@ namespace WorkCard
 
                 if (VerCodeInCore < VerCodeInServer)
                 {
-                    mUpgrade.Upgrade_Download(mUpgradeExeUrl, mUpgradeName, mUpgradeName);
-                    mProfile.WriteIntValue(INI_VER_SECTION, UPGRADE_VERCODE_KEY, VerCodeInServer, mRunDir + mIniName);
+                    if (mUpgrade.Upgrade_Download(mUpgradeExeUrl, mUpgradeName, mUpgradeName))
+                    {
+                        mProfile.WriteIntValue(INI_VER_SECTION, UPGRADE_VERCODE_KEY, VerCodeInServer, mRunDir + mIniName);
 
-                    string tempVerName = mProfile.ReadStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, mRunDir + mIniName_);
-                    mProfile.WriteStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, tempVerName, mRunDir + mIniName);
+                        string tempVerName = mProfile.ReadStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, mRunDir + mIniName_);
+                        mProfile.WriteStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, tempVerName, mRunDir + mIniName);
+                    }
 
                 }
 

@@ -50,7 +50,9 @@ namespace wyProfile
         {
             StringBuilder sb = new StringBuilder(200);
             GetPrivateProfileString(section, key, "", sb, 200, filePath);
-            return int.Parse(sb.ToString());
+            int value;
+            int.TryParse(sb.ToString(), out value);
+            return value;
         }
 
         /// <summary>

@@ -21,6 +21,8 @@ namespace WorkCard.Tests
             Assert.Equal("1.0.1", profile.ReadStringValue("VERSION", "UpgradeVerName", path));
             Assert.Equal("other", profile.ReadStringValue("OTHER", "UpgradeVerName", path));
             Assert.Equal("", profile.ReadStringValue("VERSION", "AppVerCode", path));
+            Assert.Equal(0, profile.ReadIntValue("VERSION", "AppVerCode", path));
+            Assert.Equal(0, profile.ReadIntValue("VERSION", "UpgradeVerName", path));
             Assert.Equal("[VERSION]\r\nUpgradeVerCode=12\r\nUpgradeVerName=1.0.1\r\n[OTHER]\r\nUpgradeVerName=other\r\n",
                          File.ReadAllText(path));
         }

@@ -56,7 +56,7 @@ namespace WorkCard.Tests
             HttpListener server = new HttpListener();
             server.Prefixes.Add("http://*:" + port + "/");
             server.Start();
-            string[] paths = new string[2];
+            string[] paths = new string[4];
             Thread serving = new Thread(() =>
             {
                 for (int i = 0; i < paths.Length; i++)
@@ -64,14 +64,20 @@ namespace WorkCard.Tests
                     HttpListenerContext context = server.GetContext();
                     paths[i] = context.Request.RawUrl;
                     byte[] body = paths[i].EndsWith("config.ini") ? Encoding.ASCII.GetBytes(ServerIni) : ServerUpgradeExe;
+                    // The first upgrade.exe request fails.
+                    context.Response.StatusCode = i == 1 ? 404 : 200;
                     context.Response.OutputStream.Write(body, 0, body.Length);
                     context.Response.Close();
                 }
             });
             serving.IsBackground = true;
             serving.Start();
+            Profile profile = new Profile();
             try
             {
+                RunVersionCheck(port);
+                Assert.False(File.Exists(dir + "upgrade.exe"));
+                Assert.Equal(1, profile.ReadIntValue("VERSION", "UpgradeVerCode", dir + "config.ini"));
                 RunVersionCheck(port);
             }
             finally
@@ -80,10 +86,11 @@ namespace WorkCard.Tests
             }
 
             Assert.Equal(new[] { "http://updates.example/pcTools/WorkCard/config.ini",
+                                 "http://updates.example/pcTools/upgrade/upgrade.exe",
+                                 "http://updates.example/pcTools/WorkCard/config.ini",
                                  "http://updates.example/pcTools/upgrade/upgrade.exe" }, paths);
             Assert.Equal(ServerIni, File.ReadAllText(dir + "config_.ini"));
             Assert.Equal(ServerUpgradeExe, File.ReadAllBytes(dir + "upgrade.exe"));
-            Profile profile = new Profile();
             Assert.Equal(3, profile.ReadIntValue("VERSION", "UpgradeVerCode", dir + "config.ini"));
             Assert.Equal("1.0.3", profile.ReadStringValue("VERSION", "UpgradeVerName", dir + "config.ini"));
         }

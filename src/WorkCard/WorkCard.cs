@@ -226,7 +226,7 @@ namespace WorkCard
             byte[] recvBuf = new byte[256+20];
             tx.data = new byte[PACKET_DATA_LEN];
             
-            while (mAppInfo.offset < mAppInfo.fileSize && mAppInfo.failCount < 50)
+            while (mAppInfo.offset < mAppInfo.fileSize)
             {
             
                 mAppInfo.fs.Seek(mAppInfo.offset, SeekOrigin.Begin);
@@ -247,19 +247,14 @@ namespace WorkCard
                     {
                         mAppInfo.offset += rx.curSize;
                         UpdateProcessInfo((int)mAppInfo.fileSize, (int)mAppInfo.offset, false);
-                    }
-                    else
-                    {
-                        mAppInfo.failCount++;
+                        continue;
                     }
                 }
-                else
+
+                mAppInfo.failCount++;
+                if (mAppInfo.failCount >= 50)
                 {
-                    mAppInfo.failCount++;
-                    if (mAppInfo.failCount >= 50)
-                    {
-                        break;
-                    }
+                    break;
                 }
             }
 
